@@ -1,0 +1,167 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+
+public class HeroAI : Hero {
+	public enum AIStep{
+		Seek,
+		Attack,
+		Back,
+		None,
+	}
+
+	public static float SeekDelay = 0.5f;
+	public static float AttackDelay = 1.5f;
+	public static float AttackBack = 0.3f;
+	public static float BodyHeight = 1.2f;
+
+	public static float BackRange = 2;
+	public static float DisNear = 0.5f;
+	public static float DisMidFire = 5f;
+	public static float DisFarSeek = 17f;
+	public static float DisFarBack = 25f;
+
+	/// <summary>
+	/// Assign through aiStep so that pending invokes get cancelled.
+	/// </summary>
+	public AIStep _aiStep;
+
+	public AIStep aiStep{
+		get{return _aiStep;}
+		set{ChangeStep(value);}
+	}
+	public float disToTarget{get{
+			return attr.target? Distance(transform.position,attr.target.transform.position):float.MaxValue;
+		}}
+	public float disToBornPos{get{
+			return Distance(transform.position,attr.bornPos);
+		}}
+	public float disTargetToBornPos{get{
+			return Distance(attr.target.transform.position,attr.bornPos);
+		}}
+
+	void Start () {
+		aiStep = AIStep.Seek;
+	}
+	void Update () {
+		if(attr.isDead&&aiStep!=AIStep.None) aiStep = AIStep.None;
+	}
+
+	void ChangeStep(AIStep newStep){
+		// Clears the previous step's invokes, so only one loop runs at a time.
+		CancelInvoke();
+
+		switch(newStep){
+		case AIStep.Seek:
+			attr.motion.CallMove(0,0);
+			attr.target = null;
+			Invoke("InvokeSeekTarget",SeekDelay);
+			break;
+		case AIStep.Attack:
+			Invoke("InvokeAttack",AttackDelay);
+			break;
+		case AIStep.Back:
+			InvokeRepeating("RepeatBack",0.2f,AttackBack);
+			break;
+		}
+		_aiStep = newStep;
+	}
+
+	void InvokeSeekTarget(){
+		//get target
+		List<HeroAttr> heros = HeroManager.ins.heros;
+
+		//random get lest one
+		HeroAttr rander = heros[Random.Range (0, heros.Count)];
+		//available
+		bool aTarget = Vector3.Distance(rander.transform.position,transform.position)<DisFarSeek;
+		if(aTarget && !rander.isDead && rander.team != attr.team){
+			//find target, attack
+			attr.target = rander;
+			aiStep = AIStep.Attack;
+		} else {
+			//other random behavor
+			switch(Random.Range(0,5)){
+			case 1:
+				attr.motion.CallCast("A"+(14+Random.Range(0,3))); 
+				break;
+			case 2:
+				//random move in near born area
+				float rx = Random.Range (-DisMidFire/2, DisMidFire/2);
+				float rz = Random.Range (-DisMidFire/2, DisMidFire/2);
+				attr.motion.CallLookAt(attr.bornPos+new Vector3(rx,0,rz));
+				attr.motion.CallMove(0,1);
+				break;
+				default:
+				//seek
+				attr.motion.CallMove(0,0);
+				break;
+			}
+			Invoke("InvokeSeekTarget", Random.Range(0.7f,1.3f)* SeekDelay);
+		}
+	}
+
+	void InvokeAttack(){
+		//check target first, is null or dead or runaway?
+		bool invaildTarget = (!attr.target|| attr.target.attr.isDead);
+		// Gives up if either this hero or the target is farther than DisFarBack from the born
+		// position.
+		bool runAway = disTargetToBornPos>DisFarBack||disToBornPos>DisFarBack;
+		if(invaildTarget || runAway) {aiStep = AIStep.Back;return;}
+		//check distance
+		float dis = disToTarget;
+		//add weight
+		int disRaw = dis<DisNear?0:dis<DisMidFire?1:dis<DisFarSeek? 2: 3;
+		int weightNear = disRaw*disRaw;
+		int weightFar = (3-disRaw)*(3-disRaw);
+		int weightW = 5;
+		int weightS = 5;
+		int weightFire = disRaw==3?0: disRaw==2?1:disRaw==1? 2: 0;
+
+		int forward = Random.Range(0,weightNear+weightFar+weightW+weightS+weightFire);
+		int horizontal = Random.Range(0,weightNear+weightFar+weightW+weightS+weightFire);
+
+		float x = 0;
+		float z = 0;
+		if(forward<weightNear){
+			z = 1f;
+			x = horizontal>weightFar? horizontal<weightW?1: horizontal<weightS?-1:0 : 0;
+
+		} else if(horizontal<weightFar){
+			z = -1f;
+			x = horizontal>weightFar? horizontal<weightW?1: horizontal<weightS?-1:0 : 0;
+
+		} else if(horizontal<weightW){
+			x = 1f;
+		} else if(horizontal<weightS){
+			x = -1f;
+		}else{
+			// Aims 0.72 units above the target's feet.
+			attr.shootPos = attr.target.transform.position+0.6f*BodyHeight*Vector3.up;
+			attr.Cast();
+		}
+		attr.motion.CallMove(x,z);
+		attr.motion.CallLookAt(attr.target.transform.position);
+
+		
+		Invoke("InvokeAttack",Random.Range(0.7f,1.3f)* AttackDelay);
+	}
+
+	void RepeatBack(){
+		//check distance
+		if(disToBornPos<BackRange){
+			//seek
+			aiStep = AIStep.Seek;
+			return;
+		}
+		attr.motion.CallLookAt(attr.bornPos);
+		attr.motion.CallMove(0,1);
+	}
+
+	//overide distance function
+	float Distance(Vector3 a, Vector3 b){
+		a.y = 0;	b.y = 0;
+		return Vector3.Distance(a,b);
+	}
+
+}
