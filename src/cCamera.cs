@@ -35,10 +35,9 @@ public class cCamera : Hero {
 	{
 		mainCamera = Camera.main;
 		cameraTransform = mainCamera.transform;
-		// The first child of the main camera is taken as the look target and then unparented, so
-		// it no longer moves with the camera.
+		// The first child of the main camera is taken as the look target. It stays under the camera,
+		// so the player of every fight finds it.
 		target = Camera.main.transform.GetChild(0);
-		target.parent = null;
 	}
 
 	void LateUpdate ()

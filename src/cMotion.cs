@@ -229,7 +229,8 @@ public class cMotion : Hero
 			break;
 		case cStatus.Status.Silence:
 			cMusic.PlayEvent(gameObject,10);
-			CallCast("F A" + (int)(6) + " " + "SLH,p54,t" + t + ",bind,c0" + ' ' + 'W');
+			// Cast past CallCast, which the Silence just set would refuse.
+			skill.Cast("F A" + (int)(6) + " " + "SLH,p54,t" + t + ",bind,c0" + ' ' + 'W');
 			break;
 		}
 		
