@@ -64,8 +64,9 @@ public class HeroAttr : Hero {
 			gameObject.AddComponent<cCamera>();
 		}
 		// -1 means no saved level.
-		if(needSave && cSave.ins.GetHeroLevel(index)>=0){
-			level = cSave.ins.GetHeroLevel(index);
+		int savedLevel = needSave ? cSave.ins.GetHeroLevel(index) : -1;
+		if(savedLevel>=0){
+			level = savedLevel;
 		}
 		UpdateAttr();
 		HP = MHP;

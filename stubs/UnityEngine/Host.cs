@@ -113,20 +113,24 @@ namespace UnityEngine
 			if (b != null && b.awoken) b.Send("OnDestroy");
 		}
 
+		static void DestroyAll()
+		{
+			foreach (Transform t in components.OfType<Transform>().ToArray())
+				if (t.parent == null) DestroyNow(t.gameObject);
+		}
+
 		// Destroys the objects of the current level, then builds the given one.
 		public static void Load(int level)
 		{
 			levelToLoad = -1;
-			foreach (Transform t in components.OfType<Transform>().ToArray())
-				if (t.parent == null) DestroyNow(t.gameObject);
+			DestroyAll();
 			levels[level]();
 		}
 
 		// Clears the world, between tests.
 		public static void Clear()
 		{
-			foreach (Transform t in components.OfType<Transform>().ToArray())
-				if (t.parent == null) DestroyNow(t.gameObject);
+			DestroyAll();
 			invokes.Clear();
 			doomed.Clear();
 			sounds.Clear();
