@@ -105,8 +105,8 @@ public class HeroAI : Hero {
 		//check target first, is null or dead or runaway?
 		bool invaildTarget = (!attr.target|| attr.target.attr.isDead);
 		// Gives up if either this hero or the target is farther than DisFarBack from the born
-		// position.
-		bool runAway = disTargetToBornPos>DisFarBack||disToBornPos>DisFarBack;
+		// position. A target that is gone has no position.
+		bool runAway = !invaildTarget && (disTargetToBornPos>DisFarBack||disToBornPos>DisFarBack);
 		if(invaildTarget || runAway) {aiStep = AIStep.Back;return;}
 		//check distance
 		float dis = disToTarget;
@@ -123,17 +123,19 @@ public class HeroAI : Hero {
 
 		float x = 0;
 		float z = 0;
+		// The weights are bands, one after the other, of the forward roll; the horizontal roll adds
+		// a side step to a step forward or back when it falls in the W or S band.
 		if(forward<weightNear){
 			z = 1f;
-			x = horizontal>weightFar? horizontal<weightW?1: horizontal<weightS?-1:0 : 0;
+			x = horizontal>=weightNear+weightFar? horizontal<weightNear+weightFar+weightW?1: horizontal<weightNear+weightFar+weightW+weightS?-1:0 : 0;
 
-		} else if(horizontal<weightFar){
+		} else if(forward<weightNear+weightFar){
 			z = -1f;
-			x = horizontal>weightFar? horizontal<weightW?1: horizontal<weightS?-1:0 : 0;
+			x = horizontal>=weightNear+weightFar? horizontal<weightNear+weightFar+weightW?1: horizontal<weightNear+weightFar+weightW+weightS?-1:0 : 0;
 
-		} else if(horizontal<weightW){
+		} else if(forward<weightNear+weightFar+weightW){
 			x = 1f;
-		} else if(horizontal<weightS){
+		} else if(forward<weightNear+weightFar+weightW+weightS){
 			x = -1f;
 		}else{
 			// Aims 0.72 units above the target's feet.

@@ -85,8 +85,9 @@ public class cCamera : Hero {
 			float a = eyePosition.y - hitInfo.point.y;
 			// The camera is placed on the eye-to-hit line where it stands a quarter of eyeHeight
 			// above the hit height. For example, with a hit 2 below the eye, b = (2-0.2)/2 = 0.9
-			// of the way to the hit.
-			float b = (a - eyeHeight*0.25f) / a;
+			// of the way to the hit. A hit less than that below the eye, such as a wall at eye
+			// height, puts it a quarter of eyeHeight in front of the hit instead.
+			float b = a > eyeHeight*0.25f ? (a - eyeHeight*0.25f) / a : (hitInfo.distance - eyeHeight*0.25f) / hitInfo.distance;
 			Vector3 c = eyePosition + b * (hitInfo.point-eyePosition);
 			
 			// The camera is only ever moved closer, never pushed further out than its zoomed

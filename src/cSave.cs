@@ -144,8 +144,9 @@ public class cSave : MonoBehaviour
 
 	public string GetWorldRank()
 	{
-		int a = worldRanks[rankLevel];
-		int b = worldRanks[rankLevel+1];
+		// Past the table's end, its last entry stands.
+		int a = worldRanks[Mathf.Min(rankLevel,worldRanks.Length-1)];
+		int b = worldRanks[Mathf.Min(rankLevel+1,worldRanks.Length-1)];
 		// c is the remaining fraction of the level, between 0 and 1, so the rank interpolates
 		// between the two table entries.
 		float c = (nextLevelRank-rank)/100f;

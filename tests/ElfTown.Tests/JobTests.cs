@@ -80,11 +80,24 @@ public class JobTests
 		HeroAttr hero = Town.Hero(0, Vector3.zero, 1, true);
 		HeroAttr enemy = Town.Hero(1, new Vector3(0, 0, 3), 2);
 		HeroAI ai = hero.GetComponent<HeroAI>();
-		for(int i = 0; i < 600 && enemy.HP == enemy.MHP; i++) Host.Frame();
+		for(int i = 0; i < 9000 && enemy.HP == enemy.MHP; i++) Host.Frame();
 		Assert.Equal(HeroAI.AIStep.Attack, ai.aiStep);
 		Assert.Same(enemy, hero.target);
 		Assert.True(enemy.HP < enemy.MHP);
+		hero.target = null;
+		for(int i = 0; i < 90 && ai.aiStep == HeroAI.AIStep.Attack; i++) Host.Frame();
+		Assert.Equal(HeroAI.AIStep.Back, ai.aiStep);
+		// Each side step has its band: within a few attacks the hero steps to its left too.
+		bool left = false;
+		for(int i = 0; i < 1800 && !left; i++)
+		{
+			Vector3 position = hero.transform.position, right = hero.transform.right;
+			Host.Frame();
+			left = Vector3.Dot(hero.transform.position - position, right) < -0.01f;
+		}
+		Assert.True(left);
 		hero.transform.position = new Vector3(30, 0, 0);
+		hero.motion.CallMove(0, 0);
 		Town.Wait(2);
 		Assert.Equal(HeroAI.AIStep.Back, ai.aiStep);
 		for(int i = 0; i < 360 && ai.aiStep == HeroAI.AIStep.Back; i++) Host.Frame();
@@ -335,6 +348,11 @@ public class JobTests
 		Host.Frame();
 		Assert.Equal(2.4f, Vector3.Distance(camera.position, eye()), 3);
 		Assert.Equal("", errors.ToString());
+		// A wall behind the hero at eye height, within the zoomed-out distance: the camera stays in front of it.
+		player.transform.position = new Vector3(0, 0, -3);
+		Host.Mouse(0, 0, -1);
+		Host.Frame();
+		Assert.Equal(-5.8f, camera.position.z, 3);
 	}
 
 	[Fact]

@@ -63,6 +63,9 @@ public class RuleTests
 		save.rankLevel = 9;
 		save.rank = 950;
 		Assert.Equal("8名", save.GetWorldRank());
+		save.rankLevel = 13;
+		save.rank = 1350;
+		Assert.Equal("1名", save.GetWorldRank());
 	}
 
 	[Fact]
