@@ -125,17 +125,20 @@ public class HeroAI : Hero {
 		float z = 0;
 		// The weights are bands, one after the other, of the forward roll; the horizontal roll adds
 		// a side step to a step forward or back when it falls in the W or S band.
+		int endFar = weightNear+weightFar;
+		int endW = endFar+weightW;
+		int endS = endW+weightS;
 		if(forward<weightNear){
 			z = 1f;
-			x = horizontal>=weightNear+weightFar? horizontal<weightNear+weightFar+weightW?1: horizontal<weightNear+weightFar+weightW+weightS?-1:0 : 0;
+			x = horizontal>=endFar? horizontal<endW?1: horizontal<endS?-1:0 : 0;
 
-		} else if(forward<weightNear+weightFar){
+		} else if(forward<endFar){
 			z = -1f;
-			x = horizontal>=weightNear+weightFar? horizontal<weightNear+weightFar+weightW?1: horizontal<weightNear+weightFar+weightW+weightS?-1:0 : 0;
+			x = horizontal>=endFar? horizontal<endW?1: horizontal<endS?-1:0 : 0;
 
-		} else if(forward<weightNear+weightFar+weightW){
+		} else if(forward<endW){
 			x = 1f;
-		} else if(forward<weightNear+weightFar+weightW+weightS){
+		} else if(forward<endS){
 			x = -1f;
 		}else{
 			// Aims 0.72 units above the target's feet.
