@@ -46,7 +46,7 @@ public class cHelper
 	/// </summary>
 	public static int KillPoint(int star)
 	{
-		return (int)Mathf.Pow(10f, (float)star);
+		return (int)Mathf.Pow(10f, star);
 	}
 	
 	                                             

@@ -230,11 +230,11 @@ public class cMotion : Hero
 		case cStatus.Status.Silence:
 			cMusic.PlayEvent(gameObject,10);
 			// Cast past CallCast, which the Silence just set would refuse.
-			skill.Cast("F A" + (int)(6) + " " + "SLH,p54,t" + t + ",bind,c0" + ' ' + 'W');
+			skill.Cast("F A6 SLH,p54,t" + t + ",bind,c0 W");
 			break;
 		}
 		
-		attr.Print(" \n" + "[" + "00FFFF" + "]" + cStatus.GetText((cStatus.Status)s),false,1,2);
+		attr.Print(" \n[00FFFF]" + cStatus.GetText((cStatus.Status)s),false,1,2);
 	}
 	
 	public bool HasStatus(cStatus.Status s)

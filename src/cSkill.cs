@@ -138,11 +138,11 @@ public class cSkill : MonoBehaviour {
 		}
 	}
 	bool CheckAttack(HeroAttr enemy){
-		return ((d>0||dd>0)&&enemy.team!=attr.team)?true:false;
+		return (d>0||dd>0)&&enemy.team!=attr.team;
 	}
 
 	bool CheckHeal(HeroAttr enemy){
-		return ((h>0||hh>0)&&enemy.team==attr.team)?true:false;
+		return (h>0||hh>0)&&enemy.team==attr.team;
 	}
 	/// <summary>
 	/// Same team is healed and any other team is damaged. Heals scale with the caster's MHP: h=0.2

@@ -58,7 +58,7 @@ public class cStatus {
 	float[] status = new float[(int)Status.Max];
 	public bool Has(Status s){
 		// A status is active strictly before its expiry time.
-		return status[(int)s]>Time.time ?true:false;
+		return status[(int)s]>Time.time;
 	}
 	public void Set(int s, float time){
 		// A new time only extends and never shortens: setting 3s with 5s left keeps 5s.
