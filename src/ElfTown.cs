@@ -41,7 +41,7 @@ public class ElfTown : MonoBehaviour {
 		if(!isFighting) return;
 		isFighting = false;
 		if(win) cPanel.ins.MissionCompelte();
-		else cPanel.ins.MissionField();
+		else cPanel.ins.MissionFailed();
 		cSave.ins.ChangeRank(win);
 		// Results stay on screen for 5s before returning to the room.
 		Invoke("InvokeFightFinish",5f);

@@ -72,12 +72,12 @@ public class HeroAI : Hero {
 		List<HeroAttr> heros = HeroManager.ins.heros;
 
 		//random get lest one
-		HeroAttr rander = heros[Random.Range (0, heros.Count)];
+		HeroAttr randomHero = heros[Random.Range (0, heros.Count)];
 		//available
-		bool aTarget = Vector3.Distance(rander.transform.position,transform.position)<DisFarSeek;
-		if(aTarget && !rander.isDead && rander.team != attr.team){
+		bool aTarget = Vector3.Distance(randomHero.transform.position,transform.position)<DisFarSeek;
+		if(aTarget && !randomHero.isDead && randomHero.team != attr.team){
 			//find target, attack
-			attr.target = rander;
+			attr.target = randomHero;
 			aiStep = AIStep.Attack;
 		} else {
 			//other random behavor
@@ -111,12 +111,12 @@ public class HeroAI : Hero {
 		//check distance
 		float dis = disToTarget;
 		//add weight
-		int disRaw = dis<DisNear?0:dis<DisMidFire?1:dis<DisFarSeek? 2: 3;
-		int weightNear = disRaw*disRaw;
-		int weightFar = (3-disRaw)*(3-disRaw);
+		int disLevel = dis<DisNear?0:dis<DisMidFire?1:dis<DisFarSeek? 2: 3;
+		int weightNear = disLevel*disLevel;
+		int weightFar = (3-disLevel)*(3-disLevel);
 		int weightW = 5;
 		int weightS = 5;
-		int weightFire = disRaw==3?0: disRaw==2?1:disRaw==1? 2: 0;
+		int weightFire = disLevel==3?0: disLevel==2?1:disLevel==1? 2: 0;
 
 		int forward = Random.Range(0,weightNear+weightFar+weightW+weightS+weightFire);
 		int horizontal = Random.Range(0,weightNear+weightFar+weightW+weightS+weightFire);

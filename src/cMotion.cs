@@ -64,18 +64,18 @@ public class cMotion : Hero
 		public bool CanMove(float x,float z)
 		{
 			// Ray Check
-			float checkDirection = 1f;
+			float checkDistance = 1f;
 			// The probe starts one unit up and reaches one unit along the input direction.
-			Vector3 checkPos = transform.position + Vector3.up*checkDirection;
+			Vector3 checkPos = transform.position + Vector3.up*checkDistance;
 			Vector3 checkForward = transform.forward * z + transform.right * x;
 			
-			if(cHelper.RayCheck(checkPos,checkForward,checkDirection))
+			if(cHelper.RayCheck(checkPos,checkForward,checkDistance))
 				return false;
 			
 			Vector4 world = cDefine.ins.worldSpace;
 			
 			// A zero worldSpace means no boundary. Otherwise w is the radius around xyz.
-			if(world != Vector4.zero && Vector3.Distance(checkPos+checkForward*checkDirection, new Vector3(world.x,world.y,world.z)) > world.w)
+			if(world != Vector4.zero && Vector3.Distance(checkPos+checkForward*checkDistance, new Vector3(world.x,world.y,world.z)) > world.w)
 				return false;
 			
 			return true;

@@ -36,7 +36,7 @@ public class cPanel : MonoBehaviour
 		OnlyActive(panelMissionCompelte);
 	}
 	
-	public void MissionField()
+	public void MissionFailed()
 	{
 		OnlyActive(panelMissionFailed);
 	}

@@ -172,10 +172,10 @@ public class cSkill : MonoBehaviour {
 			bool pass = false;
 			//passive
 			bool defense = enemy.PassiveSkillMagicDefense(skillType);
-			bool week = enemy.PassiveSkillMagicWeak(skillType);
+			bool weak = enemy.PassiveSkillMagicWeak(skillType);
 
 			//x0.5 or x2 or x1
-			float rate = defense?0.5f:(week?2f:1f);
+			float rate = defense?0.5f:(weak?2f:1f);
 
 			if(d>0){
 				pass = true;

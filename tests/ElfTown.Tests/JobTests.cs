@@ -29,7 +29,7 @@ public class JobTests
 	{
 		Town.Start();
 		cPanel p = cPanel.ins;
-		foreach(var (show, name) in new (Action, string)[] { (p.MenuRace, "race"), (p.MissionCompelte, "complete"), (p.MissionField, "failed"), (p.MenuMain, "main") })
+		foreach(var (show, name) in new (Action, string)[] { (p.MenuRace, "race"), (p.MissionCompelte, "complete"), (p.MissionFailed, "failed"), (p.MenuMain, "main") })
 		{
 			show();
 			Assert.Contains("panels: " + name + " |", Program.Status());
